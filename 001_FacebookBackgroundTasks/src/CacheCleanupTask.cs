@@ -14,7 +14,7 @@ namespace Facebook.BackgroundTasks
     {
         /// <summary>
         /// Shared by the three parallel cleanups. A List is not synchronized, so concurrent
-        /// failures all add to it.
+        /// failures add to it under a lock on the list.
         /// </summary>
         private readonly List<string> _log = new List<string>();
 
@@ -151,7 +151,10 @@ namespace Facebook.BackgroundTasks
             {
                 Debugger.Break();
             }
-            _log.Add(exception.ToString());
+            lock (_log)
+            {
+                _log.Add(exception.ToString());
+            }
         }
     }
 }
