@@ -27,10 +27,6 @@ namespace Windows.ApplicationModel.Appointments
 
     public sealed class AppointmentStore
     {
-        internal AppointmentStore()
-        {
-        }
-
         public Task<IReadOnlyList<AppointmentCalendar>> FindAppointmentCalendarsAsync(FindAppointmentCalendarsOptions options)
         {
             string[] paths = Directory.Exists("Calendars") ? Directory.GetDirectories("Calendars") : new string[0];
