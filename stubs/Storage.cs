@@ -80,7 +80,8 @@ namespace Windows.Storage
 
         public Task DeleteAsync(StorageDeleteOption option)
         {
-            File.Delete(FullPath);
+            // As on Windows, a file that is open elsewhere is in use and can't be deleted.
+            new FileStream(FullPath, FileMode.Open, FileAccess.Read, FileShare.None, 1, FileOptions.DeleteOnClose).Dispose();
             return Task.CompletedTask;
         }
     }

@@ -48,12 +48,17 @@ namespace Facebook.BackgroundTasks.Tests
             MakePhone();
             File.WriteAllText("Contacts", "");
 
-            await Program.Main();
+            // An old-app file that is in use can't be deleted.
+            using (File.OpenRead("LocalState/DataCache"))
+            {
+                await Program.Main();
+            }
 
-            Assert.Equal(new[] { "error.txt", "keep.txt", "log.txt" }, Names("LocalState"));
+            Assert.Equal(new[] { "DataCache", "error.txt", "keep.txt", "log.txt" }, Names("LocalState"));
             string log = File.ReadAllText("LocalState/error.txt");
             Assert.Contains("System.IO.IOException", log);
             Assert.Contains("ContactStore.CreateOrOpenAsync", log);
+            Assert.Contains("LocalState/DataCache", log);
             Assert.Empty(Names("Tiles"));
             Assert.Empty(Names("Calendars"));
         }

@@ -29,8 +29,8 @@ namespace Facebook.BackgroundTasks
                 // The three cleanups catch their own exceptions and log them. One failure never
                 // stops the others, and WhenAll does not fault because of them.
                 await Task.WhenAll(ClearSecondaryTilesAsync(), ClearContactsAsync(), ClearCalendarAsync());
-                // Runs after the parallel cleanups finish. Unlike them, it has no try/catch, so a
-                // failing enumeration or delete skips the log dump and goes straight to the
+                // Runs after the parallel cleanups finish. A failed delete is logged like their
+                // failures, but a failing enumeration skips the log dump and goes straight to the
                 // finally block.
                 await ClearStorageFilesAsync();
 
@@ -57,8 +57,16 @@ namespace Facebook.BackgroundTasks
                 if (Is81File(item.Name))
                 {
                     // PermanentDelete bypasses the recycle bin. Folders whose names match are
-                    // removed together with their contents.
-                    await item.DeleteAsync(StorageDeleteOption.PermanentDelete);
+                    // removed together with their contents. A failed delete is logged, and the
+                    // remaining items are still deleted.
+                    try
+                    {
+                        await item.DeleteAsync(StorageDeleteOption.PermanentDelete);
+                    }
+                    catch (Exception exception)
+                    {
+                        LogException(exception);
+                    }
                 }
             }
         }
