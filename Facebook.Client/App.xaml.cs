@@ -65,9 +65,9 @@ namespace Facebook.Client
             }
             else
             {
-                InMemoryChannel inChannel = TelemetryConfiguration.Active.TelemetryChannel as InMemoryChannel;
-                if (inChannel != null)
-                    inChannel.MaxTelemetryBufferCapacity = 1;
+                InMemoryChannel inMemoryChannel = TelemetryConfiguration.Active.TelemetryChannel as InMemoryChannel;
+                if (inMemoryChannel != null)
+                    inMemoryChannel.MaxTelemetryBufferCapacity = 1;
             }
 
             var client = new TelemetryClient();
